@@ -150,9 +150,8 @@ namespace Agilent.Etms.Drivers
 			}
 			cmndMessage.Append(unique.GenerateMeasureTypeCmdSyntax(measurement));
 			cmndMessage.Append(" " + expectedValue);
-			// Appending the enum directly sends its member name rather than a number, for example
-			// ",<name>".
-			cmndMessage.Append("," + resolution);
+			// The resolution is sent as its number of places, the enum's value, for example ",3".
+			cmndMessage.Append("," + (int)resolution);
 			erroredCmds = common.WriteDevice(cmndMessage.ToString());
 			
 			// ---- Error detection
@@ -190,7 +189,7 @@ namespace Agilent.Etms.Drivers
 			cmndMessage.Append(" " + expectedValue);
 			// The argument order must stay expected value, then resolution, then sensor list to
 			// match the positions used in the DEF,DEF overload.
-			cmndMessage.Append("," + resolution);
+			cmndMessage.Append("," + (int)resolution);
 			cmndMessage.Append("," + unique.GenerateSensorListCmdSyntax(sensorMeasurement));
 			erroredCmds = common.WriteDevice(cmndMessage.ToString());
 			

@@ -57,7 +57,8 @@ namespace Agilent.Etms.Drivers
             DialogResult cancelRetry = DialogResult.OK;
             bool userPromptEnabled = false;
             string channelLetter = convertChannelNumberToLetter(calChannelValue);
-            // This stays Timedout on a pass. Only the -231 path below changes it, to Failed.
+            // This stays Timedout only when the operator cancels at the first prompt. The loop
+            // below sets Passed, or Failed on a -231.
             PwrMtrChannelCal calResult = PwrMtrChannelCal.Timedout;
             System.Text.StringBuilder calibrationCmd = new System.Text.StringBuilder("CALibration");
             //-----------------------------------------------------------------------------
@@ -130,6 +131,7 @@ namespace Agilent.Etms.Drivers
                     {
                         common.LogInfo(LogVerbosityEnum.Low, "Calibration Power Sensor indicated a Passed condition.");
                         cancelRetry = DialogResult.Cancel;
+                        calResult = PwrMtrChannelCal.Passed;
                     }
                 } while (cancelRetry != DialogResult.Cancel);
                 
@@ -205,9 +207,13 @@ namespace Agilent.Etms.Drivers
                 // here. Its return value is not checked.
                 GetOperationComplete();
                 common.LogInfo(LogVerbosityEnum.Low, "Zeroing Power Meter --> COMPLETE");
-                // The error-queue entry is read once. The result changes from Timedout only when
-                // the reply contains "-231".
+                // The error-queue entry is read once. A reply containing "-231" is a failed zero,
+                // any other reply a pass.
                 if (SystemErrorMessage.Contains("-231")) //Zero failed
+                {
+                    calResult = PwrMtrChannelCal.Failed;
+                }
+                else
                 {
                     calResult = PwrMtrChannelCal.Passed;
                 }
@@ -251,8 +257,8 @@ namespace Agilent.Etms.Drivers
             DialogResult cancelRetry = DialogResult.OK;
             string channelLetter = convertChannelNumberToLetter(calChannelValue);
 
-            // This stays Timedout on a pass. It becomes Cancelled only on a "+1" reply when the
-            // error queue holds -231.
+            // This stays Timedout only when the operator cancels at the first prompt. The loop
+            // below sets Passed on a "+0" reply and Failed on a "+1" reply.
             PwrMtrChannelCal calResult = PwrMtrChannelCal.Timedout;
             System.Text.StringBuilder calibrationCmd = new System.Text.StringBuilder("CALibration");
             //-----------------------------------------------------------------------------
@@ -300,6 +306,7 @@ namespace Agilent.Etms.Drivers
                         case "+0":
                             common.LogDebugInfo(LogVerbosityEnum.HiddenYellowAndLogFail, common.createLogMessage( "Zero and Calibration returned a Passed condition."));
                             cancelRetry = DialogResult.Cancel;
+                            calResult = PwrMtrChannelCal.Passed;
                             break;
 
                             // Zero and Calibration Failed...
@@ -315,12 +322,7 @@ namespace Agilent.Etms.Drivers
                             {
                                 cancelRetry = DialogResult.Cancel;
                             }
-                            // This reads and removes one entry from the error queue after the
-                            // operator's choice is made.
-                            if (SystemErrorMessage.Contains("-231")) {
-                                calResult = PwrMtrChannelCal.Cancelled;
-                                
-                            }
+                            calResult = PwrMtrChannelCal.Failed;
                             // A "+1" reply always flags an error, with or without a prompt, so the
                             // failure message below is logged.
                             err = Errors.Error;                          

@@ -229,7 +229,7 @@ public class PwrMtrSystem_xx : PwrMtrSystem
         {
             // Declaration Section
             Errors error = Errors.NoError;
-            StringBuilder commandString = new StringBuilder("*RCL");
+            StringBuilder commandString = new StringBuilder("*RCL ");
 
             // Execution Section
             common.LogDebugInfo(LogVerbosityEnum.Verbose,common.createLogMessage("Sending the Recall Device State command..."));
@@ -256,7 +256,7 @@ public class PwrMtrSystem_xx : PwrMtrSystem
         {
             // Declaration Section
             Errors error = Errors.NoError;
-            StringBuilder commandString = new StringBuilder("*SAV");
+            StringBuilder commandString = new StringBuilder("*SAV ");
 
             // Execution Section
             common.LogDebugInfo(LogVerbosityEnum.Verbose,common.createLogMessage("Sending the Save Device State command..."));
