@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using System.IO;
 using System.Diagnostics.CodeAnalysis;
@@ -68,14 +69,14 @@ namespace Agilent.Etms.Drivers
             cfactorTables.Append("MEMory:TABLe:GAIN:MAGNitude ");
             // The reference factor always takes the first slot, even when the list has no
             // reference entry.
-            cfactorTables.Append(GetReferenceCalFactor(cfactor));
+            cfactorTables.Append(GetReferenceCalFactor(cfactor).ToString(CultureInfo.InvariantCulture));
 
             for (int i = 0; i <= cfactor.Count - 1; i++)
             {
                 // Entries with a negative frequency mark the reference and are already sent as the
                 // first value, so they are left out here.
                 if (cfactor[i].Frequency > 0.0)
-                    cfactorTables.Append("," + cfactor[i].CalFactor.ToString());
+                    cfactorTables.Append("," + cfactor[i].CalFactor.ToString(CultureInfo.InvariantCulture));
             }
             errorCode = common.WriteDevice(cfactorTables.ToString());
             if (errorCode != Errors.NO_ERROR)
@@ -131,13 +132,13 @@ namespace Agilent.Etms.Drivers
             {
                 if (i == start)
                 {
-                    // Number formatting follows the current culture, so a comma decimal separator
-                    // would split one value into two list items.
-                    cfactorTables.Append(cfFreq[i].Frequency.ToString() + cfFreq[i].FrequencyUnits);
+                    // Numbers are formatted in the invariant culture, so a decimal point never
+                    // splits one value into two list items.
+                    cfactorTables.Append(cfFreq[i].Frequency.ToString(CultureInfo.InvariantCulture) + cfFreq[i].FrequencyUnits);
                 }
                 else
                 {
-                    cfactorTables.Append("," + cfFreq[i].Frequency.ToString() + cfFreq[i].FrequencyUnits);
+                    cfactorTables.Append("," + cfFreq[i].Frequency.ToString(CultureInfo.InvariantCulture) + cfFreq[i].FrequencyUnits);
                 }
             }
             errorCode = common.WriteDevice(cfactorTables.ToString());
@@ -223,13 +224,13 @@ namespace Agilent.Etms.Drivers
                     {
 						errorCode = ActivateSensorCalTable(cfTableName);
 
-						// Only NOT_SUPPORTED aborts. Other activation errors fall through, and the
-						// load still goes on.
+						// Any activation error, NOT_SUPPORTED or a failed write, aborts before data
+						// could go into another table.
 						switch (errorCode)
 						{
-							case Errors.NOT_SUPPORTED:
-								throw new Exception("Unable to Activate the Power Meter Sensor calibration Table name of [" + cfTableName + "].  Sensor calibration data will not be available in Power Meter's Memory!");
 							default:
+								throw new Exception("Unable to Activate the Power Meter Sensor calibration Table name of [" + cfTableName + "].  Sensor calibration data will not be available in Power Meter's Memory!");
+							case Errors.NO_ERROR:
 								break;
 						}
 

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text;
 using Agilent.Etms.Drivers.Interfaces;
 using Agilent.Apa.MfgTools.MfgUtils;
@@ -92,9 +93,9 @@ namespace Agilent.Etms.Drivers
             // ---- Build command string, Set the Channel Alarm Upper Limit.
             cmndMessage.Append(unique.ConvertChannelEnum(channel));
             cmndMessage.Append(":LIMit:UPPer:DATA");
-            // The double is appended with the current culture's formatting, so under a culture
-            // with a comma decimal separator a limit like -10.5 is sent as "-10,5".
-            cmndMessage.Append(" " + limit);
+            // The double is formatted in the invariant culture, so a limit like -10.5 is sent as
+            // "-10.5" under any culture.
+            cmndMessage.Append(" " + limit.ToString(CultureInfo.InvariantCulture));
             // As with the other setters, an error code from WriteDevice is logged and then
             // dropped.
             erroredCmds = common.WriteDevice(cmndMessage.ToString());
@@ -112,8 +113,8 @@ namespace Agilent.Etms.Drivers
             common.LogDebugInfo(LogVerbosityEnum.normal, common.createLogMessage("Setting the Channel Lower Limit..."));
             cmndMessage.Append(unique.ConvertChannelEnum(channel));
             cmndMessage.Append(":LIMit:LOWer:DATA");
-            // The same current-culture formatting applies to the lower limit as to the upper one.
-            cmndMessage.Append(" " + limit);
+            // The same invariant-culture formatting applies to the lower limit as to the upper one.
+            cmndMessage.Append(" " + limit.ToString(CultureInfo.InvariantCulture));
             erroredCmds = common.WriteDevice(cmndMessage.ToString());
 
             // ---- Error detection

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text;
 using Agilent.Etms.Drivers.Interfaces;
 using Agilent.Apa.MfgTools.MfgUtils;
@@ -116,9 +117,9 @@ namespace Agilent.Etms.Drivers
 					break;
 			}
 			cmndMessage.Append(unique.GenerateMeasureTypeCmdSyntax(measurement));
-			// Current-culture formatting applies to the expected value, so a comma decimal
-			// separator would change the argument list the device receives.
-			cmndMessage.Append(" " + expectedValue);
+			// Invariant-culture formatting applies to the expected value, so a comma decimal
+			// separator never changes the argument list the device receives.
+			cmndMessage.Append(" " + expectedValue.ToString(CultureInfo.InvariantCulture));
 			erroredCmds = common.WriteDevice(cmndMessage.ToString());
 			
 			// ---- Error detection
@@ -149,7 +150,7 @@ namespace Agilent.Etms.Drivers
 					break;
 			}
 			cmndMessage.Append(unique.GenerateMeasureTypeCmdSyntax(measurement));
-			cmndMessage.Append(" " + expectedValue);
+			cmndMessage.Append(" " + expectedValue.ToString(CultureInfo.InvariantCulture));
 			// The resolution is sent as its number of places, the enum's value, for example ",3".
 			cmndMessage.Append("," + (int)resolution);
 			erroredCmds = common.WriteDevice(cmndMessage.ToString());
@@ -186,7 +187,7 @@ namespace Agilent.Etms.Drivers
 					break;
 			}
 			cmndMessage.Append(unique.GenerateMeasureTypeCmdSyntax(measurement));
-			cmndMessage.Append(" " + expectedValue);
+			cmndMessage.Append(" " + expectedValue.ToString(CultureInfo.InvariantCulture));
 			// The argument order must stay expected value, then resolution, then sensor list to
 			// match the positions used in the DEF,DEF overload.
 			cmndMessage.Append("," + (int)resolution);

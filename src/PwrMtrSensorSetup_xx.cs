@@ -153,9 +153,9 @@ namespace Agilent.Etms.Drivers
             // build the string
             cmdBuf.Append(unique.ConvertChannelEnum(channel));
             cmdBuf.Append(":CORRection:CFACtor:INPut:MAGNitude ");
-            // The value is appended with the current culture's number format, which the meter must
-            // be able to parse.
-            cmdBuf.Append(value);
+            // The value is appended in the invariant culture's number format, which the meter
+            // parses.
+            cmdBuf.Append(value.ToString(CultureInfo.InvariantCulture));
 
             // port writing here
             errorCode = common.WriteDevice(cmdBuf.ToString());
@@ -232,7 +232,7 @@ namespace Agilent.Etms.Drivers
             // build the string
             cmdBuf.Append(unique.ConvertChannelEnum(channel));
             cmdBuf.Append(":CORRection:LOSS2:INPut:MAGNitude ");
-            cmdBuf.Append(correctionValue.ToString());
+            cmdBuf.Append(correctionValue.ToString(CultureInfo.InvariantCulture));
 
             // port writing here
             errorCode = common.WriteDevice(cmdBuf.ToString());

@@ -46,7 +46,7 @@ namespace Agilent.Etms.Drivers
             // The enum's underlying value is the instrument channel number. It is used both as the
             // command suffix (CALibration1) and as the bit index in IsCalibrating.
             int calChannelValue = ConvertChannelEnum(channel);
-            // The caller's I/O timeout is put back only at the end of the OK branch below.
+            // The caller's I/O timeout is put back after the OK branch below, also on a Cancel.
             double savedTimeout = this.DIO.TimeOutmSec;
             // This is the poll interval in milliseconds between status checks, not a timeout.
             int calPollTimeout = 100;
@@ -148,11 +148,11 @@ namespace Agilent.Etms.Drivers
                     common.LogDebugInfo(LogVerbosityEnum.HiddenYellowAndLogFail, common.createLogMessage( "An error occurred while attempting to Calibrate the device."));
                 }
 
-                // Reset the standard DIO timeout
-                this.DIO.TimeOutmSec = savedTimeout;
                 //-----------------------------------------------------------------------------
 
             }
+            // Reset the standard DIO timeout
+            this.DIO.TimeOutmSec = savedTimeout;
             
             return calResult;
         }
@@ -224,10 +224,10 @@ namespace Agilent.Etms.Drivers
                 }
                 
                 // Log the commands error message, if necessary
-                if (err != Errors.NoError)
+                if (err != Errors.NoError || calResult == PwrMtrChannelCal.Failed)
                 {
-                    // Success is judged only by the write error. The instrument's error queue does
-                    // not affect which message is logged.
+                    // Success needs both a good write and no zeroing error from the instrument's
+                    // error queue.
                     common.LogInfo(LogVerbosityEnum.HiddenYellowAndLogFail, "An error occurred while attempting to zero the device.");
                 } 
                 else
@@ -235,10 +235,10 @@ namespace Agilent.Etms.Drivers
                     common.LogInfo(LogVerbosityEnum.Low, "Power Sensor Zero Complete -> SUCCESSFUL");
                 }
 
-                // Reset the standard DIO timeout
-                this.DIO.TimeOutmSec = savedTimeout;
                 //-----------------------------------------------------------------------------
             }
+            // Reset the standard DIO timeout
+            this.DIO.TimeOutmSec = savedTimeout;
             
             return calResult;
         }
@@ -257,8 +257,8 @@ namespace Agilent.Etms.Drivers
             DialogResult cancelRetry = DialogResult.OK;
             string channelLetter = convertChannelNumberToLetter(calChannelValue);
 
-            // This stays Timedout only when the operator cancels at the first prompt. The loop
-            // below sets Passed on a "+0" reply and Failed on a "+1" reply.
+            // This stays Timedout when the operator cancels at the first prompt or a read fails.
+            // The loop below sets Passed on a "+0" reply and Failed on a "+1" reply.
             PwrMtrChannelCal calResult = PwrMtrChannelCal.Timedout;
             System.Text.StringBuilder calibrationCmd = new System.Text.StringBuilder("CALibration");
             //-----------------------------------------------------------------------------
@@ -293,14 +293,15 @@ namespace Agilent.Etms.Drivers
                 // This is the only status preparation for this operation. No event enable is set,
                 // because completion is read from the query reply.
                 ClearStatus();
-                // The query is repeated with no delay until a "+0" or "+1" reply, or a Cancel,
-                // ends the loop. Any other reply falls to the default case and queries again.
+                // The query is repeated with no delay until a "+0" or "+1" reply, a failed read or
+                // a Cancel ends the loop. Any other reply falls to the default case and queries
+                // again.
                 do
                 {
                     err = common.ReadDevice(calibrationCmd.ToString(), ref zeroCalResult);
-                    // Matching is case-insensitive but exact, so a reply with surrounding
-                    // whitespace or another format keeps looping.
-                    switch (zeroCalResult.ToUpper()) 
+                    // Matching is case-insensitive and ignores surrounding whitespace; a reply in
+                    // another format keeps looping.
+                    switch (zeroCalResult.Trim().ToUpper()) 
                     {
                             // Zero and Calibration Passed...
                         case "+0":
@@ -329,6 +330,8 @@ namespace Agilent.Etms.Drivers
                             break;
                             // Zero and Calibration still in progress...
                         default:                           
+                            // A failed read ends the loop and leaves Timedout.
+                            if (err != Errors.NoError) cancelRetry = DialogResult.Cancel;
                             break;
                     }
                 } while (cancelRetry != DialogResult.Cancel);
@@ -346,9 +349,9 @@ namespace Agilent.Etms.Drivers
                     common.LogDebugInfo(LogVerbosityEnum.HiddenYellowAndLogFail, common.createLogMessage("An error occurred while attempting to zero and Calibrate the device."));
                 }
 
-                // Reset the standard DIO timeout
-                this.DIO.TimeOutmSec = savedTimeout;
             }
+            // Reset the standard DIO timeout
+            this.DIO.TimeOutmSec = savedTimeout;
             //-----------------------------------------------------------------------------
             common.LogInfo(LogVerbosityEnum.Low, "Zeroing and Calibrating complete");
             // The result is returned whether or not the operator cancelled at the first prompt.
@@ -1146,7 +1149,7 @@ namespace Agilent.Etms.Drivers
             }
             // The value is written in plain hertz with an "Hz" suffix, for example 50000000 gives
             // "50000000Hz".
-            cmd.Append(" " + frequency);
+            cmd.Append(" " + frequency.ToString(CultureInfo.InvariantCulture));
             cmd.Append("Hz");
 
             err = common.WriteDevice(cmd.ToString());

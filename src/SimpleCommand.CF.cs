@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 using Agilent.Etms.Drivers.Interfaces;
 using Agilent.Apa.MfgTools.MfgUtils;
@@ -137,23 +138,23 @@ public class PwrMtrSimpleCommandSet_xx : PwrMtrSimpleCommandSet
             // and 200 becomes 150.
             refCalFac = Math.Max(1, refCalFactor);
             refCalFac = Math.Min(150, refCalFac);
-            calFactorStr = calFactorStr + Math.Round(refCalFac, 3).ToString() + ",";
+            calFactorStr = calFactorStr + Math.Round(refCalFac, 3).ToString(CultureInfo.InvariantCulture) + ",";
             // All columns but the last get a trailing comma, and the last one is added after the
             // loop; with 3 columns this gives "f0MHz,f1MHz,f2MHz".
             for (index = 0; index <= size - 2; index ++)
             {
-                calFreqStr = calFreqStr + calArray[0, index].ToString() + "MHz,";
-                calFactorStr = calFactorStr + Math.Round(calArray[1, index], 3).ToString() + ",";
+                calFreqStr = calFreqStr + calArray[0, index].ToString(CultureInfo.InvariantCulture) + "MHz,";
+                calFactorStr = calFactorStr + Math.Round(calArray[1, index], 3).ToString(CultureInfo.InvariantCulture) + ",";
             }
 
             // A zero-column array gives index -1 here and an IndexOutOfRangeException.
-            calFreqStr = calFreqStr + calArray[0, size - 1].ToString() + "MHz";
-            calFactorStr = calFactorStr + Math.Round(calArray[1, size - 1], 3).ToString();
+            calFreqStr = calFreqStr + calArray[0, size - 1].ToString(CultureInfo.InvariantCulture) + "MHz";
+            calFactorStr = calFactorStr + Math.Round(calArray[1, size - 1], 3).ToString(CultureInfo.InvariantCulture);
 
 
             common.LogDebugInfo(LogVerbosityEnum.Verbose, common.createLogMessage("Selecting Power Meter Cal Table..."));
             // Select the appropriate storrage location 
-            error = common.WriteDevice("MEM:TABL:SEL \"" + tableName.ToString() + "\"");
+            error = common.WriteDevice("MEM:TABL:SEL \"" + tableNameStr + "\"");
 
             common.LogDebugInfo(LogVerbosityEnum.Verbose, common.createLogMessage("Writing cal Frequencies to Power Meter..."));
             error2 = common.WriteDevice("MEM:TABL:FREQ " + calFreqStr);

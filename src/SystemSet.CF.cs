@@ -159,9 +159,9 @@ public class PwrMtrSystem_xx : PwrMtrSystem
             
             // Execution Section
             common.LogDebugInfo(LogVerbosityEnum.Verbose,common.createLogMessage("Setting operation complete "));
-            // Maps false to "*OPC 0" and true to "*OPC 1".
+            // *OPC takes no parameter: true sends "*OPC", and false has no command to send.
             if(value == false){ValueInt = 0;}else{ValueInt = 1;}
-            error = common.WriteDevice("*OPC " + ValueInt.ToString());
+            if(ValueInt == 1){error = common.WriteDevice("*OPC");}
             if (error != Errors.NoError)
             {
                 common.LogDebugInfo(LogVerbosityEnum.Errors,common.createLogMessage("An error occurred while attempting to set the Operation Complete state"));
@@ -203,8 +203,8 @@ public class PwrMtrSystem_xx : PwrMtrSystem
                 case 1:
                     return false;  //   returns 0 with no errors and 1 with errors 
                 default:
-                    // Any code other than 0 or 1 is reported as a pass.
-                    return true;   //   returns 0 with no errors and 1 with errors 
+                    // Any code other than 0 or 1 is reported as a failure.
+                    return false;  //   returns 0 with no errors and 1 with errors 
             }
         }
         catch // to throw an exception if conversion fails

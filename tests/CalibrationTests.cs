@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Agilent.Apa.MfgTools.MfgUtils;
 using Agilent.Etms.Drivers.Interfaces;
@@ -60,5 +61,17 @@ public class CalibrationTests : DriverTest
         Assert.Equal(result, driver.Unique.ZeroAndCalibrate(PwrMtrChannel.Channel1, DisplayUserPrompt.NoPrompt));
         Assert.Equal(3, Sent("CALibration1:ALL?"));
         Assert.Equal(1000, meter.TimeOutmSec);
+    }
+
+    [Fact]
+    public async Task ZeroAndCalibrateEndsOnAPaddedReplyOrAFailedRead()
+    {
+        meter.Reply("CALibration1:ALL?", "+1 ", "+0");
+        Assert.Equal(PwrMtrChannelCal.Failed, driver.Unique.ZeroAndCalibrate(PwrMtrChannel.Channel1, DisplayUserPrompt.NoPrompt));
+
+        var unanswered = Task.Run(() => driver.Unique.ZeroAndCalibrate(PwrMtrChannel.Channel2, DisplayUserPrompt.NoPrompt));
+        Assert.Same(unanswered, await Task.WhenAny(unanswered, Task.Delay(5000)));
+        Assert.Equal(PwrMtrChannelCal.Timedout, await unanswered);
+        Assert.Equal(1, Sent("CALibration2:ALL?"));
     }
 }

@@ -20,14 +20,16 @@ public class SystemTests : DriverTest
         driver.SystemSet.Reset();
         driver.SystemSet.StoreDeviceState = PwrMtrStateRegister.Register7;
         driver.SystemSet.RecallDeviceState = PwrMtrStateRegister.Register7;
+        driver.SystemSet.OperationComplete = false;
         driver.SystemSet.OperationComplete = true;
 
-        Assert.Equal(new[] { "*RST", "*SAV 7", "*RCL 7", "*OPC 1" }, meter.Written);
+        Assert.Equal(new[] { "*RST", "*SAV 7", "*RCL 7", "*OPC" }, meter.Written);
     }
 
     [Theory]
     [InlineData("0", true)]
     [InlineData("1", false)]
+    [InlineData("2", false)]
     public void SelfTestResultAndTimeoutPutBack(string reply, bool passed)
     {
         meter.Reply("*TST?", reply);
