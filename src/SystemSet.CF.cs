@@ -155,13 +155,11 @@ public class PwrMtrSystem_xx : PwrMtrSystem
         {
             // Declaration Section
             Errors error = Errors.NoError;
-            int ValueInt = 0;
             
             // Execution Section
             common.LogDebugInfo(LogVerbosityEnum.Verbose,common.createLogMessage("Setting operation complete "));
             // *OPC takes no parameter: true sends "*OPC", and false has no command to send.
-            if(value == false){ValueInt = 0;}else{ValueInt = 1;}
-            if(ValueInt == 1){error = common.WriteDevice("*OPC");}
+            if(value){error = common.WriteDevice("*OPC");}
             if (error != Errors.NoError)
             {
                 common.LogDebugInfo(LogVerbosityEnum.Errors,common.createLogMessage("An error occurred while attempting to set the Operation Complete state"));

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using Agilent.Etms.Drivers;
 using Agilent.Etms.Drivers.Interfaces;
@@ -19,7 +20,7 @@ public class NumberFormatTests : DriverTest
         { d => d.MeasurementSetup.Configure(PwrMtrChannel.Channel1, PwrMtrMeasurementType.Absolute, -10.5, PwrMtrDisplayResolution.ThreePlaces, PwrMtrSensorList.ChannelA),
             new[] { "CONFigure1:SCALar:POWer:AC -10.5,3,(@1)" } },
         { d => d.CalFactorSetup.StoreCFactorDataInPowerMeter(PwrMtrChannel.Channel1, "CUSTOM_A",
-                new System.Collections.Generic.List<CalFactorDataItem> { new CalFactorDataItem { Frequency = 1.5, FrequencyUnits = "GHZ", CalFactor = 97.5 } }),
+                new List<CalFactorDataItem> { new CalFactorDataItem { Frequency = 1.5, FrequencyUnits = "GHZ", CalFactor = 97.5 } }),
             new[] { "MEMory:TABLe:FREQuency 1.5GHZ", "MEMory:TABLe:GAIN:MAGNitude 100,97.5" } },
         { d => d.SimpleCommandSet.CreateSensorCalTable(PwrMtrCalTables.CUSTOM_B, 98.5, new double[,] { { 50.5 }, { 99.5 } }),
             new[] { "MEM:TABL:FREQ 50.5MHz", "MEM:TABL:GAIN 98.5,99.5" } },
