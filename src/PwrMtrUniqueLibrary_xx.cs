@@ -48,8 +48,8 @@ namespace Agilent.Etms.Drivers
             int calChannelValue = ConvertChannelEnum(channel);
             // The caller's I/O timeout is put back after the OK branch below, also on a Cancel.
             double savedTimeout = this.DIO.TimeOutmSec;
-            // This is the poll interval in milliseconds between status checks, not a timeout.
-            int calPollTimeout = 100;
+            // The poll interval in milliseconds between status checks.
+            int calPollInterval = 100;
             // 35.0 * 1000 = 35000 ms. It is applied to the I/O layer so that commands and queries
             // made during calibration do not time out first.
             double calWaitTimeout = 35.0 * 1000; //Calibration can take up to 35 seconds.
@@ -100,11 +100,11 @@ namespace Agilent.Etms.Drivers
                     err = common.WriteDevice(calibrationCmd.ToString());
                     // A short wait lets the instrument set its calibrating condition bit before
                     // the first poll.
-                    common.waitmSec(calPollTimeout);
+                    common.waitmSec(calPollInterval);
                     // Polls the condition bit for this channel only, every 100 ms, with no upper
                     // bound here.
                     while (IsCalibrating(channel)) {   //Using only one channel instead of both
-                        common.waitmSec(calPollTimeout);
+                        common.waitmSec(calPollInterval);
                     }
                     // SYSTem:ERRor? returns one entry from the error queue. An entry containing
                     // "-231" is treated as a failed calibration, and any other reply counts as a
@@ -165,7 +165,7 @@ namespace Agilent.Etms.Drivers
             double savedTimeout = this.DIO.TimeOutmSec;
             // This value is added to the 30 s zero time: 30000 + 50000 = 80000 ms total I/O
             // timeout for zeroing.
-            int zeroPollTimeout = 50000;
+            int zeroTimeoutMargin = 50000;
             double zeroWaitTimeout = 30.0 * 1000; //Zeroing can take 30 seconds.
             DialogResult cancelRetry = DialogResult.OK;
             bool userPromptEnabled = false;
@@ -176,7 +176,7 @@ namespace Agilent.Etms.Drivers
             //SETUP
             //----------
             // Set the DIO standard timeout for the Zeroing Process
-            this.DIO.TimeOutmSec = zeroWaitTimeout+zeroPollTimeout;
+            this.DIO.TimeOutmSec = zeroWaitTimeout+zeroTimeoutMargin;
 
             // Prompt User if DisplayUserPrompt is selected
             if (displayUserPrompt != DisplayUserPrompt.NoPrompt) 
@@ -367,7 +367,7 @@ namespace Agilent.Etms.Drivers
             int returnValue = 0;
             
             // The parse of ToString() round-trips through the name and yields the enum's
-            // underlying integer. A value with no defined name throws ArgumentException. The same
+            // underlying integer. A value with no defined name comes back as its number. The same
             // pattern is used in the converters below.
             returnValue = (int)Enum.Parse(typeof(PwrMtrStateRegister), value.ToString(), true);
             
