@@ -41,7 +41,7 @@ namespace Agilent.Etms.Drivers
 
 			// The system error queue is read after the write because a bad table name can still
 			// leave WriteDevice returning no error. Only error -224 is mapped here.
-			if (pwrMtrSystem.SystemErrorMessage.ToString().Contains("-224"))			// Illegal parameter value.  Not found *probably*
+			if (pwrMtrSystem.SystemErrorMessage.Contains("-224"))			// Illegal parameter value.  Not found *probably*
 			{
 				errorCode = Errors.NOT_SUPPORTED;
 			}
@@ -99,7 +99,7 @@ namespace Agilent.Etms.Drivers
             {
                 // The match on 50 is an exact double comparison, so a value such as 50.0001 does
                 // not count as the reference.
-                if (cfactor[i].Frequency < 0.0 || cfactor[i].Frequency.Equals((double)refFreq))
+                if (cfactor[i].Frequency < 0.0 || cfactor[i].Frequency.Equals(refFreq))
                 {
                     refValue = cfactor[i].CalFactor;
                     break;
@@ -171,7 +171,7 @@ namespace Agilent.Etms.Drivers
 			memoryTables.Append(quote + newName + quote);
 			errorCode = common.WriteDevice(memoryTables.ToString());
 
-			if (pwrMtrSystem.SystemErrorMessage.ToString().Contains("-224"))			// Illegal parameter value.  Not found *probably*
+			if (pwrMtrSystem.SystemErrorMessage.Contains("-224"))			// Illegal parameter value.  Not found *probably*
 			{
 				errorCode = Errors.NOT_SUPPORTED;
 			}
