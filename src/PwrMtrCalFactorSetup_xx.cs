@@ -226,12 +226,9 @@ namespace Agilent.Etms.Drivers
 
 						// Any activation error, NOT_SUPPORTED or a failed write, aborts before data
 						// could go into another table.
-						switch (errorCode)
+						if (errorCode != Errors.NO_ERROR)
 						{
-							default:
-								throw new Exception("Unable to Activate the Power Meter Sensor calibration Table name of [" + cfTableName + "].  Sensor calibration data will not be available in Power Meter's Memory!");
-							case Errors.NO_ERROR:
-								break;
+							throw new Exception("Unable to Activate the Power Meter Sensor calibration Table name of [" + cfTableName + "].  Sensor calibration data will not be available in Power Meter's Memory!");
 						}
 
                         // Enter Frequency
